@@ -53,7 +53,7 @@ public static class Host
 		switch (p.Length > 0 ? p[0] : "")
 		{
 			case "click":
-				Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == arg && b.enabled);
+				Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => Named(b.transform, arg) && b.enabled);
 				if (button == null)
 					return "nothing clickable named " + arg + "\n";
 				button.onClick.Invoke();
@@ -85,6 +85,18 @@ public static class Host
 				return ScreenText();
 		}
 		return "commands: click NAME, down NAME, up NAME, stick X Y, tilt X Y, wait S, screen\n";
+	}
+
+	/// <summary>
+	/// A name may be a path from an ancestor, "shop_cell6/shop_popup_money_cell_buy".
+	/// </summary>
+	static bool Named(Transform t, string path)
+	{
+		string[] names = path.Split('/');
+		for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.gameObject.name != names[i])
+				return false;
+		return true;
 	}
 
 	static Vector2 ReadVector(string[] p)

@@ -9,10 +9,7 @@ public class ShopTests
 {
 	static bool Shown(string name) => GameObject.Find(name) != null;
 
-	/// <summary>
-	/// Clicks a cell's buy button (every cell's button has the same name).
-	/// </summary>
-	static void Buy(int cell) => GameObject.Find("shop_cell" + cell).transform.Find("shop_popup_money_cell_buy").GetComponent<Button>().onClick.Invoke();
+	static void Buy(int cell) => Host.Run("click shop_cell" + cell + "/shop_popup_money_cell_buy");
 
 	static long Get(PlayerInfo.Param p) => PlayerInfo.Get(p);
 
