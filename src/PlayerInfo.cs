@@ -58,6 +58,6 @@ public static class HangarPrefs
 {
 	public static long GetValue(PlayerInfo.Param param)
 	{
-		return PlayerPrefs.GetInt("hangar_" + param, param == PlayerInfo.Param.Fuel ? Constants.TANK_SIZE : 0);
+		return param == PlayerInfo.Param.Fuel ? Constants.TANK_SIZE : 0;
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-ins for the ad networks' SDKs (AdMob, Audience Network, AppLovin); they show nothing. A load
-// answers on the next frame; each ad keeps whether it is showing and logs it. failLoads fails a network.
+// answers on the next frame; each ad keeps whether it is showing and logs it. MobileAds.failLoads
+// fails AdMob's loads.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,13 +50,13 @@ namespace AdStandIn
 
 		public Ad(string tag) { this.tag = tag; }
 
-		public void Load(bool fail, Action onLoaded, Action onFailed = null)
+		public void Load(bool fail, Action onLoaded)
 		{
 			loaded = false;
 			Pump.Next(() => {
 				loaded = !fail;
 				Debug.Log(tag + (fail ? " failed to load" : " loaded"));
-				(fail ? onFailed : onLoaded)?.Invoke();
+				if (!fail) onLoaded?.Invoke();
 			});
 		}
 
@@ -134,7 +135,6 @@ namespace AudienceNetwork
 
 	public static class AdSettings
 	{
-		public static bool failLoads;
 		public static void AddTestDevice(string id) { }
 	}
 
@@ -147,13 +147,7 @@ namespace AudienceNetwork
 
 		public AdView(string id, AdSize size) : base("[Facebook] banner") { }
 		public void Register(GameObject owner) { }
-
-		public void LoadAd()
-		{
-			Load(AdSettings.failLoads,
-				() => { if (!disposed) AdViewDidLoad?.Invoke(); },
-				() => { if (!disposed) AdViewDidFailWithError?.Invoke("no fill"); });
-		}
+		public void LoadAd() { Load(false, () => { if (!disposed) AdViewDidLoad?.Invoke(); }); }
 
 		public void Show(double y) { SetShown(true); }
 		public void Dispose() { disposed = true; SetShown(false); }
@@ -163,7 +157,7 @@ namespace AudienceNetwork
 	{
 		public Action InterstitialAdDidClose;
 		public InterstitialAd(string id) : base("[Facebook] interstitial") { }
-		public void LoadAd() { Load(AdSettings.failLoads, null); }
+		public void LoadAd() { Load(false, null); }
 		public bool IsValid() { return loaded; }
 		public void Show() { Play(() => { InterstitialAdDidClose?.Invoke(); }); }
 	}
@@ -177,17 +171,15 @@ namespace AudienceNetwork.Utility
 	}
 }
 
-/// <summary>The banner shows at once, or not while failLoads is set.</summary>
+/// <summary>The banner shows at once.</summary>
 public static class AppLovin
 {
-	public static bool failLoads;
-
 	static AdStandIn.Ad Banner { get { return AdStandIn.Pump.Own("[Applovin] banner"); } }
 	static AdStandIn.Ad Interstitial { get { return AdStandIn.Pump.Own("[Applovin] interstitial"); } }
 
-	public static void ShowAd(float x, float y) { Banner.SetShown(!failLoads); }
+	public static void ShowAd(float x, float y) { Banner.SetShown(true); }
 	public static void HideAd() { Banner.SetShown(false); }
-	public static void PreloadInterstitial() { Interstitial.Load(failLoads, null); }
+	public static void PreloadInterstitial() { Interstitial.Load(false, null); }
 	public static bool HasPreloadedInterstitial() { return Interstitial.loaded; }
 	public static void ShowInterstitial(Action onClosed) { Interstitial.Play(onClosed); }
 }

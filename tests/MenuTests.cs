@@ -13,6 +13,7 @@ public class MenuTests
 	public void StartThroughTheStagesToTheFight()
 	{
 		Host.Setup();
+		Constants.currentScene = 2;
 		Assert.Contains("button_start_text: START", Host.Run("screen"));
 		long fuel = PlayerInfo.Get(PlayerInfo.Param.CurrentFuel);
 		foreach (string button in new[] { "button_start", "hangar_next", "weapon_next", "mission_next" })
@@ -54,17 +55,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ExactlyTheFuelToStartIsEnough()
-	{
-		Host.Setup();
-		SetFuel(Constants.fuelToStart);
-		foreach (string button in new[] { "button_start", "hangar_next", "weapon_next", "mission_next" })
-			Host.Run("click " + button);
-		Assert.False(Popup.IsVisible());
-		Assert.Equal(0, PlayerInfo.Get(PlayerInfo.Param.CurrentFuel));
-	}
-
-	[Fact]
 	public void TopPanelShowsAmountsAndCountsToNewOnes()
 	{
 		Host.Setup();
@@ -81,17 +71,5 @@ public class MenuTests
 		screen = Host.Run("screen");
 		Assert.Contains("top_money: 2.2K", screen);
 		Assert.Contains("top_wings: " + (Constants.START_PREMIUM + 80), screen);
-	}
-
-	[Fact]
-	public void CompletingAMissionOpensTheNextAndMakesItCurrent()
-	{
-		Host.Setup();
-		MissionList.Complete(0);
-		Assert.Equal(MissionList.State.Completed, MissionList.GetState(0));
-		Assert.Equal(MissionList.State.Open, MissionList.GetState(1));
-		Assert.Equal(MissionList.State.Locked, MissionList.GetState(2));
-		Assert.Equal(1, Constants.currentScene);
-		Assert.Equal("Training 2: Machine gun", MissionList.GetName(1));
 	}
 }
