@@ -58,7 +58,6 @@ public static class WeaponsSetup
 
 		// The flame: its own kinematic body on the drone, a trigger box ahead that finds targets.
 		GameObject flame = Node("flame", drone.transform, Vector3.zero);
-		flame.SetActive(false);
 		flame.AddComponent<Rigidbody>().isKinematic = true;
 		w.flame = flame.AddComponent<FireWeapon>();
 		flame.GetComponent<Collider>().isTrigger = true;
@@ -67,7 +66,6 @@ public static class WeaponsSetup
 		zone.isTrigger = true;
 		Set(w.flame, "FireTrigger", zone.gameObject.AddComponent<CollisionReceiver>());
 		Set(w.flame, "FireParticles", flame.AddComponent<ParticleSystem>());
-		flame.SetActive(true);
 
 		GameObject bomb = Node("bomb", null, Vector3.zero);
 		bomb.AddComponent<BoxCollider>();

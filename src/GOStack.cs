@@ -21,7 +21,7 @@ public class GOStack
 	public GameObject Get()
 	{
 		foreach (GameObject go in items)
-			if (go != null && !go.activeSelf)
+			if (!go.activeSelf)
 				return go;
 		return null;
 	}

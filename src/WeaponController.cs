@@ -94,7 +94,7 @@ public class WeaponController : MonoBehaviour
 				Vector3 ahead = Aim();
 				ahead.y = 0;
 				Vector3 point = transform.position + ahead.normalized * markerDistance;
-				point.y = GroundHeight();
+				point.y = FindObjectOfType<LandCollider>().GetComponent<Collider>().bounds.max.y;
 				marker.transform.position = point;
 				marker.gameObject.SetActive(true);
 				airStrike.Launch(point, marker.gameObject);
@@ -110,11 +110,5 @@ public class WeaponController : MonoBehaviour
 	{
 		flame.startFire = false;
 		acid = false;
-	}
-
-	float GroundHeight()
-	{
-		LandCollider land = FindObjectOfType<LandCollider>();
-		return land != null ? land.GetComponent<Collider>().bounds.max.y : 0;
 	}
 }

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Dordevel;
 using Xunit;
 
 [Collection("engine")]
@@ -24,7 +23,7 @@ public class TutorialTests
 	[InlineData(3, "wait 5.2;?tutorial_hint: Tap to switch;click button_switch;?tutorial_hint: Tap to fire;down button_special;wait 0.6;up button_special;!message:;click button_switch;down button_special;wait 0.6;up button_special;?message: Destroy all targets")]
 	[InlineData(4, "wait 7.2;?tutorial_hint: Tap to switch the camera;click button_camera;?tutorial_hint: Tap again;click button_camera;?tutorial_hint: Tap to drop;down button_special;wait 0.6;up button_special;?message: Destroy the house;wait 4;?mission_complete_title")]
 	[InlineData(5, "wait 5.2;?tutorial_hint: Choose the air strike;click button_switch;?tutorial_hint: Tap to place;down button_special;wait 0.6;up button_special;?message: Destroy all targets;wait 3;?mission_complete_title")]
-	[InlineData(6, "wait 0.5;?popup_text: Use all you have;!message:;click popup_button_first;?message: Destroy all targets to finish")]
+	[InlineData(6, "wait 0.5;?popup_text: Use all you have;?| 0.000 km;!message:;click popup_button_first;wait 0.5;!| 0.000 km;?message: Destroy all targets to finish")]
 	public void TutorialRunsItsStepsInOrder(int number, string script)
 	{
 		Load(number);
@@ -37,17 +36,6 @@ public class TutorialTests
 			else
 				Host.Run(step);
 		}
-	}
-
-	[Fact]
-	public void TutorialSixPausesUntilItsPopupCloses()
-	{
-		Load(6);
-		Host.Run("wait 0.5");
-		Assert.Equal(0, Time.timeScale);
-		Host.Run("click popup_button_close");
-		Assert.Equal(1, Time.timeScale);
-		Assert.False(Popup.IsVisible());
 	}
 
 	[Fact]

@@ -96,7 +96,7 @@ public class WeaponsTests
 	{
 		Fight((int)W.SmartAttack, 2);
 		Vector3 tank = GameObject.Find("tank").transform.position;
-		Hover(tank + new Vector3(0, 30, 100), tank);
+		Hover(tank + new Vector3(0, 30, 100), tank + Vector3.right * 8);
 		Run("wait 2.2", "down button_special", "up button_special", "wait 3");
 		Assert.Null(GameObject.Find("tank"));
 		Assert.Equal(1, PlayerInfo.GetWeaponAmmo(W.SmartAttack));
