@@ -18,9 +18,8 @@ public static class FightScene
 	{
 		public WorldManager world;
 		public FightUIController ui;
-		public GameObject drone;
 		public RectTransform canvas;
-		public GameObject pauseButton, switchButton, camButton, fireButton, specialButton;
+		public GameObject pauseButton, switchButton, camButton;
 	}
 
 	public static void Register()
@@ -128,8 +127,8 @@ public static class FightScene
 
 		ui.shootings = Node("shootings", h, Vector3.zero);
 		Transform s = ui.shootings.transform;
-		p.fireButton = ui.fireButton = UI<Image>("button_fire", s, 1750, 150).gameObject;
-		p.specialButton = ui.otherWeaponButton = UI<Image>("button_special", s, 1750, 330).gameObject;
+		ui.fireButton = UI<Image>("button_fire", s, 1750, 150).gameObject;
+		ui.otherWeaponButton = UI<Image>("button_special", s, 1750, 330).gameObject;
 		ui.refillIcon = UI<Image>("refill_icon", ui.otherWeaponButton.transform, 0, 0).gameObject;
 		ui.shotAddIcon = UI<Image>("shot_icon", ui.otherWeaponButton.transform, 0, 0);
 		ui.ammoCountText = Label("ammo_count", ui.otherWeaponButton.transform, 0, -60);
@@ -157,9 +156,7 @@ public static class FightScene
 
 		ui.radar = UI<RadarController>("radar", h, 1750, 900);
 		ui.radar.enemyBlip = (RectTransform)UI<Image>("blip_enemy", ui.radar.transform, 0, 0).transform;
-		ui.radar.enemyBlip.GetComponent<Image>().color = Color.red;
 		ui.radar.friendBlip = (RectTransform)UI<Image>("blip_friend", ui.radar.transform, 0, 0).transform;
-		ui.radar.friendBlip.GetComponent<Image>().color = Color.green;
 		ui.radar.enemyBlip.gameObject.SetActive(false);
 		ui.radar.friendBlip.gameObject.SetActive(false);
 
@@ -195,18 +192,18 @@ public static class FightScene
 		pause.gameObject.SetActive(false);
 
 		// The drone: layer 8, a body that does not fall, its weapons from WeaponsSetup.
-		p.drone = Node("drone", null, new Vector3(0, 50, 0));
-		p.drone.layer = 8;
-		p.drone.AddComponent<Rigidbody>().useGravity = false;
-		p.drone.AddComponent<BoxCollider>().size = new Vector3(2, 1, 2);
-		DroneController drone = p.drone.AddComponent<DroneController>();
-		drone.weaponCtrl = WeaponsSetup.Attach(p.drone);
+		GameObject d = Node("drone", null, new Vector3(0, 50, 0));
+		d.layer = 8;
+		d.AddComponent<Rigidbody>().useGravity = false;
+		d.AddComponent<BoxCollider>().size = new Vector3(2, 1, 2);
+		DroneController drone = d.AddComponent<DroneController>();
+		drone.weaponCtrl = WeaponsSetup.Attach(d);
 
 		GameObject cam = Node("camera", null, Vector3.zero);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<BlurOptimized>().enabled = false;
 		DroneCameraController camera = cam.AddComponent<DroneCameraController>();
-		camera.drone = p.drone.transform;
+		camera.drone = d.transform;
 
 		GameObject land = Node("land", null, new Vector3(0, -5, 0));
 		land.AddComponent<BoxCollider>().size = new Vector3(5000, 10, 5000);
@@ -221,11 +218,10 @@ public static class FightScene
 		p.world = world.AddComponent<WorldManager>();
 		p.world.fightUI = ui;
 		p.world.drone = drone;
-		p.world.droneObject = p.drone;
+		p.world.droneObject = d;
 		p.world.droneCamera = camera;
 		p.world.tutorial = ui.tutorial;
 		p.world.explosions = explosions;
-		p.world.mission = Constants.Mission.WipeOut;
 		return p;
 	}
 

@@ -65,6 +65,7 @@ public class DronePhysics : MonoBehaviour
         pitch = Mathf.Clamp(pitch - input.y * pitchSpeed * Time.fixedDeltaTime, -maxPitch, maxPitch);
         Quaternion rotation = Quaternion.Euler(pitch, yaw, 0f);
         rb.MoveRotation(rotation);
-        rb.velocity = rotation * Vector3.forward * speed;
+        // A dive speeds the drone up; a climb or a turn slows it.
+        rb.velocity = rotation * Vector3.forward * speed * (1f + Mathf.Sin(pitch * Mathf.Deg2Rad) / 2f - Mathf.Abs(input.x) / 4f);
     }
 }

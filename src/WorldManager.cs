@@ -28,8 +28,7 @@ public class WorldManager : MonoBehaviour
 
         public void Add(long value)
         {
-            if (!credited)
-                money += value;
+            money += value;
         }
 
         /// <summary>Earned and not credited yet.</summary>

@@ -37,6 +37,9 @@ public class FightTests
 		Assert.True(WorldManager.instance.GetDrone().GetDistance() > 30 && GameObject.Find("crosshair") != null);
 		WorldManager.instance.DroneHit(25);
 		Assert.Equal(0.75f, Find<Image>("health").fillAmount, 3);
+		WorldManager.instance.droneObject.transform.position = new Vector3(-40, 15, 200);
+		Host.Run("wait 0.1");
+		Assert.InRange(Find<RectTransform>("crosshair").anchoredPosition.y, 400, 500);
 	}
 
 	[Fact]
@@ -46,6 +49,7 @@ public class FightTests
 		Host.Run("stick 1 0");
 		Host.Run("wait 1");
 		Assert.True(w.droneObject.transform.position.x > 5);
+		Assert.Contains("3.8 km/h", Host.Run("screen"));
 		Host.Run("stick 0 -1");
 		Host.Run("wait 5");
 		Assert.True(w.GetDrone() == null);
@@ -150,12 +154,15 @@ public class FightTests
 		Assert.True(!Popup.IsVisible() && Time.timeScale == 1f);
 		Host.Run("click button_camera");
 		Assert.Equal(DroneCameraController.CamType.Front, w.droneCamera.GetCurrentCam());
-		Assert.True(GameObject.Find("cabine") != null);
+		Assert.Contains("cabine_speed: 5", Host.Run("screen"));
 		Host.Run("click button_camera");
 		Host.Run("wait 0.1");
 		Assert.Equal(90f, w.droneCamera.transform.eulerAngles.x, 1);
 		Host.Run("click button_camera");
 		Assert.Equal(DroneCameraController.CamType.Main, w.droneCamera.GetCurrentCam());
+		Host.Run("click button_pause");
+		Host.Run("click button_pause_hangar");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
