@@ -56,7 +56,7 @@ public static class FightScene
 			});
 	}
 
-	static GameObject Node(string name, Transform parent, Vector3 position)
+	internal static GameObject Node(string name, Transform parent, Vector3 position)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
@@ -225,7 +225,7 @@ public static class FightScene
 		return p;
 	}
 
-	static BuildingController Building(string name, Vector3 position, float size, float health, long price)
+	internal static BuildingController Building(string name, Vector3 position, float size, float health, long price)
 	{
 		BuildingController b = Solid<BuildingController>(name, position, Vector3.one * size);
 		b.isEnemy = true;
@@ -234,7 +234,7 @@ public static class FightScene
 		return b;
 	}
 
-	static VechicleController Vehicle(string name, Vector3 position, bool enemy, float speed, params Vector3[] waypoints)
+	internal static VechicleController Vehicle(string name, Vector3 position, bool enemy, float speed, params Vector3[] waypoints)
 	{
 		VechicleController v = Solid<VechicleController>(name, position, new Vector3(4, 3, 6), true);
 		v.isEnemy = enemy;

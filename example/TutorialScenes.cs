@@ -20,7 +20,7 @@ public static class TutorialScenes
 				t1.point1 = Point(0, 50, 400);
 				for (int i = 0; i < 3; i++)
 				{
-					BoxCollider ring = Node("waypoint_" + (i + 1), new Vector3(0, 50, 500 + 150 * i)).AddComponent<BoxCollider>();
+					BoxCollider ring = FightScene.Node("waypoint_" + (i + 1), null, new Vector3(0, 50, 500 + 150 * i)).AddComponent<BoxCollider>();
 					ring.size = new Vector3(30, 30, 4);
 					ring.isTrigger = true;
 					ring.gameObject.AddComponent<TutorialWaypoint>();
@@ -75,38 +75,23 @@ public static class TutorialScenes
 				WeaponsSetup.MakeFireable(t);
 	}
 
-	static GameObject Node(string name, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = position;
-		return go;
-	}
-
 	static Transform Point(float x, float y, float z)
 	{
-		return Node("point1", new Vector3(x, y, z)).transform;
+		return FightScene.Node("point1", null, new Vector3(x, y, z)).transform;
 	}
 
 	static GameObject Vehicle(string name, Vector3 position, List<GameObject> targets)
 	{
-		GameObject go = Node(name, position);
-		go.AddComponent<BoxCollider>().size = new Vector3(4, 3, 6);
-		go.AddComponent<Rigidbody>().useGravity = false;
-		VechicleController v = go.AddComponent<VechicleController>();
-		v.waypoints = new Transform[0];
+		VechicleController v = FightScene.Vehicle(name, position, true, 0);
 		v.price = 200;
-		targets.Add(go);
-		return go;
+		targets.Add(v.gameObject);
+		return v.gameObject;
 	}
 
 	static BuildingController Building(string name, Vector3 position, List<GameObject> targets)
 	{
-		GameObject go = Node(name, position);
-		go.AddComponent<BoxCollider>().size = Vector3.one * 20;
-		BuildingController b = go.AddComponent<BuildingController>();
-		b.isEnemy = true;
-		b.price = 500;
-		targets.Add(go);
+		BuildingController b = FightScene.Building(name, position, 20, 5, 500);
+		targets.Add(b.gameObject);
 		return b;
 	}
 }

@@ -35,15 +35,6 @@ public static class WeaponsSetup
 		return go;
 	}
 
-	static GameObject Node(string name, Transform parent, Vector3 localPosition)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.SetParent(parent, false);
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
 	/// <summary>Sets a private serialized field, as the scene file does.</summary>
 	static void Set(object target, string field, object value)
 	{
@@ -53,34 +44,34 @@ public static class WeaponsSetup
 	public static WeaponController Attach(GameObject drone)
 	{
 		WeaponController w = drone.AddComponent<WeaponController>();
-		w.FireStartPoint = Node("fire_point", drone.transform, new Vector3(0, 0, 3)).transform;
-		w.rocketManager = Node("weapon_pool", null, Vector3.zero).AddComponent<RocketManager>();
+		w.FireStartPoint = FightScene.Node("fire_point", drone.transform, new Vector3(0, 0, 3)).transform;
+		w.rocketManager = FightScene.Node("weapon_pool", null, Vector3.zero).AddComponent<RocketManager>();
 
 		// The flame: its own kinematic body on the drone, a trigger box ahead that finds targets.
-		GameObject flame = Node("flame", drone.transform, Vector3.zero);
+		GameObject flame = FightScene.Node("flame", drone.transform, Vector3.zero);
 		flame.AddComponent<Rigidbody>().isKinematic = true;
 		w.flame = flame.AddComponent<FireWeapon>();
 		flame.GetComponent<Collider>().isTrigger = true;
-		BoxCollider zone = Node("flame_zone", flame.transform, new Vector3(0, 0, 45)).AddComponent<BoxCollider>();
+		BoxCollider zone = FightScene.Node("flame_zone", flame.transform, new Vector3(0, 0, 45)).AddComponent<BoxCollider>();
 		zone.size = new Vector3(20, 20, 80);
 		zone.isTrigger = true;
 		Set(w.flame, "FireTrigger", zone.gameObject.AddComponent<CollisionReceiver>());
 		Set(w.flame, "FireParticles", flame.AddComponent<ParticleSystem>());
 
-		GameObject bomb = Node("bomb", null, Vector3.zero);
+		GameObject bomb = FightScene.Node("bomb", null, Vector3.zero);
 		bomb.AddComponent<BoxCollider>();
 		bomb.AddComponent<Rigidbody>();
 		w.bomb = bomb.AddComponent<BombController>();
 		bomb.SetActive(false);
 
-		GameObject emp = Node("emp_sphere", null, Vector3.zero);
+		GameObject emp = FightScene.Node("emp_sphere", null, Vector3.zero);
 		emp.AddComponent<MeshRenderer>();
 		w.emp = emp.AddComponent<EMController>();
 		emp.SetActive(false);
 
-		w.airStrike = Node("air_strike_plane", null, Vector3.zero).AddComponent<AirStrikeController>();
+		w.airStrike = FightScene.Node("air_strike_plane", null, Vector3.zero).AddComponent<AirStrikeController>();
 		w.airStrike.gameObject.SetActive(false);
-		w.marker = Node("air_strike_marker", null, Vector3.zero).AddComponent<MarkerController>();
+		w.marker = FightScene.Node("air_strike_marker", null, Vector3.zero).AddComponent<MarkerController>();
 		w.marker.gameObject.SetActive(false);
 		return w;
 	}
@@ -92,8 +83,8 @@ public static class WeaponsSetup
 	{
 		Fireable f = target.AddComponent<Fireable>();
 		Set(f, "FirePrefab", Resources.Load<GameObject>("Weapons/Fire").GetComponent<ParticleSystem>());
-		Transform points = Node("fire_points", target.transform, Vector3.zero).transform;
-		Node("fire_point", points, Vector3.up * 5);
+		Transform points = FightScene.Node("fire_points", target.transform, Vector3.zero).transform;
+		FightScene.Node("fire_point", points, Vector3.up * 5);
 		Set(f, "FirePoints", points);
 	}
 }

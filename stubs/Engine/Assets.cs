@@ -27,7 +27,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material mat;
 		public Material material { get => mat ?? (mat = new Material()); set => mat = value; }
-		public Material sharedMaterial { get => material; set => mat = value; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -62,11 +61,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 	}
 
 	public class TextAsset : Object

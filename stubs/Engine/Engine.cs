@@ -20,7 +20,7 @@ namespace UnityEngine
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static int building;
 		static bool busy;
-		internal static string pendingScene, sceneName = "";
+		internal static string pendingScene;
 		internal const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		public static void Reset()
@@ -28,8 +28,8 @@ namespace UnityEngine
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			objects.Clear(); timers.Clear(); prefabs.Clear(); scenes.Clear(); Log.Clear();
 			PlayerPrefs.d.Clear(); Resources.cache.Clear(); Physics.contacts.Clear();
-			building = 0; busy = false; pendingScene = null; sceneName = "";
-			Time.t = Time.ft = Time.ut = 0; Time.dt = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
+			building = 0; busy = false; pendingScene = null;
+			Time.t = Time.ft = 0; Time.dt = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
 			Random.InitState(0); Physics.gravity = new Vector3(0, -9.81f, 0);
 		}
 
@@ -57,7 +57,6 @@ namespace UnityEngine
 			try
 			{
 				foreach (var g in objects.ToArray()) if (g && !g.asset && !g.keep && g.transform.p == null) Kill(g);
-				sceneName = name;
 				building++;
 				try { build(); } finally { building--; }
 				WakeAll();
@@ -72,7 +71,6 @@ namespace UnityEngine
 			try
 			{
 				Time.frameCount++;
-				Time.ut += 1.0 / 60;
 				Time.t += Time.dt = Time.timeScale / 60f;
 				StartPending();
 				while (Time.ft + Time.fixedDeltaTime <= Time.t + 1e-6)
@@ -244,13 +242,12 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double t, ft, ut;
+		internal static double t, ft;
 		internal static float dt;
 		internal static bool inFixed;
 		public static float time => (float)(inFixed ? ft : t);
 		public static float deltaTime => inFixed ? fixedDeltaTime : dt;
 		public static float unscaledDeltaTime => 1f / 60;
-		public static float unscaledTime => (float)ut;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
 		public static int frameCount;
@@ -261,7 +258,6 @@ namespace UnityEngine
 		public static void Log(object message) { var s = message?.ToString() ?? "Null"; Console.WriteLine(s); Engine.Log.Add(s); }
 		public static void Log(object message, Object context) => Log(message);
 		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarning(object message) => Log(message);
 		public static void LogError(object message) => Log(message);
 		public static void LogException(Exception e) => Log(e.ToString());
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
@@ -278,15 +274,7 @@ namespace UnityEngine
 		internal static Dictionary<string, object> d = new Dictionary<string, object>();
 		static T Get<T>(string key, T def) => d.TryGetValue(key, out var v) && v is T x ? x : def;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => d[key] = value;
-		public static void SetFloat(string key, float value) => d[key] = value;
-		public static void SetString(string key, string value) => d[key] = value;
-		public static bool HasKey(string key) => d.ContainsKey(key);
-		public static void DeleteKey(string key) { d.Remove(key); }
-		public static void DeleteAll() { d.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources
@@ -313,12 +301,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene { public string name { get; internal set; } }
-
 	public static class SceneManager
 	{
 		/// <summary>During a frame: at the end of it; from the host: at once.</summary>
 		public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-		public static Scene GetActiveScene() => new Scene { name = Engine.sceneName };
 	}
 }

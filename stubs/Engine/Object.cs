@@ -105,7 +105,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isActiveAndEnabled => enabled && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -115,7 +114,6 @@ namespace UnityEngine
 			Engine.timers.Add(new Engine.Timer { obj = this, method = methodName, at = Time.t + time, rate = repeatRate });
 		bool Mine(Engine.Timer t, string m) => t.obj == (object)this && t.method != null && (m == null || t.method == m);
 		public void CancelInvoke(string methodName = null) => Engine.timers.RemoveAll(t => Mine(t, methodName));
-		public bool IsInvoking(string methodName = null) => Engine.timers.Any(t => Mine(t, methodName));
 	}
 
 	public enum Space { World, Self }
@@ -128,9 +126,7 @@ namespace UnityEngine
 		[NonSerialized] internal List<Transform> kids = new List<Transform>();
 
 		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
-		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 position { get => p == null ? lp : p.TransformPoint(lp); set => lp = p == null ? value : p.InverseTransformPoint(value); }
 		public Quaternion rotation { get => p == null ? lr : p.rotation * lr; set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value; }
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
@@ -140,7 +136,6 @@ namespace UnityEngine
 		public Vector3 up => rotation * Vector3.up;
 		public Transform parent { get => p; set => SetParent(value); }
 		public Transform root => p == null ? this : p.root;
-		public int childCount => kids.Count;
 		public Transform GetChild(int i) => kids[i];
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
@@ -176,7 +171,6 @@ namespace UnityEngine
 			v = Quaternion.Inverse(lr) * (v - lp);
 			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
 		}
-		public Vector3 TransformDirection(Vector3 v) => rotation * v;
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulers), relativeTo);
 		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
 		void Turn(Quaternion q, Space s) { if (s == Space.Self) lr = lr * q; else rotation = q * rotation; }

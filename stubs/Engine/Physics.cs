@@ -14,7 +14,6 @@ namespace UnityEngine
 		Vector3 accel;
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-		public void MovePosition(Vector3 p) => position = p;
 		public void MoveRotation(Quaternion q) => rotation = q;
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
 		{
@@ -73,7 +72,6 @@ namespace UnityEngine
 		public ContactPoint[] contacts;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics

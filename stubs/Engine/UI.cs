@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 		internal List<Delegate> calls = new List<Delegate>();
 		internal void Add(Delegate d) { calls.Add(d); }
 		internal void Remove(Delegate d) { calls.RemoveAll(x => x.Equals(d)); }
-		public void RemoveAllListeners() { calls.Clear(); }
 	}
 
 	/// <summary>Invoke runs over a copy of the listeners, so a listener may remove itself.</summary>
@@ -55,15 +54,9 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public TextAnchor alignment;
-		public int fontSize = 14;
 	}
 
-	public class Selectable : MonoBehaviour
-	{
-		public bool interactable = true;
-	}
-
-	public class Button : Selectable
+	public class Button : MonoBehaviour
 	{
 		[Serializable] public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
@@ -71,8 +64,7 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : MonoBehaviour
 	{
-		public RectTransform content;
-		public float horizontalNormalizedPosition, verticalNormalizedPosition = 1;
+		public float horizontalNormalizedPosition;
 	}
 }
 
