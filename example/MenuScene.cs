@@ -41,13 +41,13 @@ public static class MenuScene
 		BuildTopPanel();
 		WindowsManager wm = null;
 
+		GameController game = Make("GameController", null).AddComponent<GameController>();
 		GameObject scene3D = Make("start_3d", null);
 		var start = Make("StartWindow", null).AddComponent<WindowStartController>();
 		typeof(WindowStartController).GetField("_3DScene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(start, scene3D);
 		Btn("button_start", start.transform, "", () => wm.ShowWindow(Constants.Window.Main), () => wm.ShowStage());
-		Btn("button_more", start.transform, "");
+		Btn("button_more", start.transform, "", game.ShowMoreGames);
 
-		GameController game = Make("GameController", null).AddComponent<GameController>();
 		var main = Make("MainWindow", null).AddComponent<WindowMainController>();
 		main.fuelWarning = Label("fuel_warning", main.transform, "Not enough fuel to fly").gameObject;
 		Btn("button_shop", main.transform, "Shop", game.ShowShop);

@@ -26,4 +26,13 @@ public class GameController : MonoBehaviour
 		SoundManager.Play("click");
 		ShopWindow.Show(Constants.ShopStages.Money, null, null);
 	}
+
+	/// <summary>
+	/// The start window's MORE GAMES button: opens the promoted app's link.
+	/// </summary>
+	public void ShowMoreGames()
+	{
+		SoundManager.Play("click");
+		DordevelLocator.getPlugin().LoadButton(button => Application.OpenURL(button.url));
+	}
 }

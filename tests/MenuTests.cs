@@ -25,6 +25,14 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void MoreGamesOpensThePromotedApp()
+	{
+		Host.Setup();
+		Host.Run("click button_more");
+		Assert.Contains("open URL " + ((DordevelPlugin)DordevelLocator.getPlugin()).promotedApp.url, Engine.Log);
+	}
+
+	[Fact]
 	public void BackStepsBackAndLeavesHangarForTheStartWindow()
 	{
 		Host.Setup();

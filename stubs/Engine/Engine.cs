@@ -263,6 +263,12 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
 	}
 
+	public static class Application
+	{
+		/// <summary>Opens nothing: logs the link.</summary>
+		public static void OpenURL(string url) => Debug.Log("open URL " + url);
+	}
+
 	public static class Screen
 	{
 		public static int width => 1920;
