@@ -129,6 +129,7 @@ public class BuildingController : MonoBehaviour , IDestroyableEnemy
 						{
 							WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big , collider.gameObject.transform.position , Vector3.one);
                             OnDied();
+                            gameObject.SetActive(false);
                             Destroy(gameObject);
 						} else if(bullet.isExplosive) {
 							WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small , collider.gameObject.transform.position , Vector3.one);
@@ -147,6 +148,7 @@ public class BuildingController : MonoBehaviour , IDestroyableEnemy
 						{
 							WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big , collider.gameObject.transform.position , Vector3.one);
                             OnDied();
+                            gameObject.SetActive(false);
                             Destroy(gameObject);
 						} else {
 							WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small , collider.gameObject.transform.position , Vector3.one);
@@ -162,12 +164,15 @@ public class BuildingController : MonoBehaviour , IDestroyableEnemy
     /// </summary>
     public void Hit(float damage, bool isBigBullet = true, bool expl = true)
     {
+        if (!gameObject.activeSelf)
+            return;
         health -= damage;
 
         if (health <= 0)
         {
             WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, collider.gameObject.transform.position, Vector3.one);
             OnDied();
+            gameObject.SetActive(false);
             Destroy(gameObject);
         }
     }

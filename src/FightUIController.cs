@@ -675,7 +675,7 @@ public class FightUIController : IFightUI
                     var rpos = GetScreenPosition(v.transform.position);
                     // GetScreenPosition returns (-100, -100) for points behind the camera, so this
                     // bounds check also drops those vehicles.
-                    if (rpos.x >= 0 && rpos.x < WorldManager.instance.droneCamera.GetCamera().pixelWidth && rpos.y >= 0 && rpos.y < WorldManager.instance.droneCamera.GetCamera().pixelHeight)
+                    if (rpos.x >= 0 && rpos.x < WorldManager.instance.droneCamera.GetCamera().pixelWidth / transform.localScale.x && rpos.y >= 0 && rpos.y < WorldManager.instance.droneCamera.GetCamera().pixelHeight / transform.localScale.y)
                     {
                         // This is a squared screen distance, so it is compared with
                         // maxLockDistance2 and no square root is needed.
@@ -687,6 +687,7 @@ public class FightUIController : IFightUI
                         {
                             if (dist < maxLockDistance2)
                             {
+                                bestDistance = dist;
                                 choosen = v.gameObject;
                                 lockerCursorRT.anchoredPosition = cross.anchoredPosition;
                                 if (choosen == locked)

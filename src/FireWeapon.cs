@@ -66,6 +66,10 @@ public class FireWeapon : MonoBehaviour
         {
             target = distances[minDist];
         }
+        else
+        {
+            target = null;
+        }
 
         if (startFire && target && target.GetComponent<IDestroyableEnemy>() != null)
         {

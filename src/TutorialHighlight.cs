@@ -14,6 +14,7 @@ public class TutorialHighlight : MonoBehaviour
 	Button[] allButtons;
 	bool[] allButtonsState;
 	UnityAction callback;
+	UnityAction allowedButtonListener;
 
 	void UpdateButtonsList()
 	{
@@ -45,10 +46,11 @@ public class TutorialHighlight : MonoBehaviour
 					allButtonsState[index] = bttn.enabled;
 					// Clicking the allowed button first restores every button, then runs the
 					// callback passed to Show.
-					bttn.onClick.AddListener(()=>{EnableAllButtons(); if(this.callback != null) 
+					allowedButtonListener = ()=>{EnableAllButtons(); if(this.callback != null) 
 					{
 						this.callback();
-					}});
+					}};
+					bttn.onClick.AddListener(allowedButtonListener);
 					availableButtonDone = true;
 				} else {
 					allButtonsState[index] = bttn.enabled;
@@ -68,10 +70,10 @@ public class TutorialHighlight : MonoBehaviour
 				if(allButtons[i] != null)
 				{
 					allButtons[i].enabled = allButtonsState[i];
-					// Remove callback
-					if(this.callback != null)
+					// Remove the allowed button's listener
+					if(this.allowedButtonListener != null)
 					{
-						allButtons[i].onClick.RemoveListener(this.callback);
+						allButtons[i].onClick.RemoveListener(this.allowedButtonListener);
 					}
 				}
 			}

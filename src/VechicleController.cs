@@ -239,7 +239,7 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
                     isRotating = false;
                     isMoving = true;
                     transform.LookAt(target);
-                    transform.eulerAngles = new Vector3(transform.eulerAngles.x, angleCorr, transform.eulerAngles.z);
+                    transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y + angleCorr, transform.eulerAngles.z);
                 }
             }
 
@@ -336,6 +336,8 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
     /// </summary>
     public void Hit(float damage, bool isBigBullet = true, bool expl = true)
     {
+        if (health <= 0)
+            return;
         health -= damage;
 
         if (health <= 0)

@@ -85,7 +85,12 @@ public class FightTests
 		WorldManager w = Mission07();
 		long money = PlayerInfo.Get(PlayerInfo.Param.Money, false);
 		foreach (string t in new[] { "house_1", "house_2", "turret", "jeep" })
-			Kill(t);
+		{
+			// A second hit in the same step, as a second bullet gives, counts the kill once.
+			IDestroyableEnemy enemy = GameObject.Find(t).GetComponent<IDestroyableEnemy>();
+			enemy.Hit(1000);
+			enemy.Hit(1000);
+		}
 		Assert.False(w.isMissionComplete);
 		Assert.Equal(money + 2300, PlayerInfo.Get(PlayerInfo.Param.Money));
 		Assert.Equal(money, PlayerInfo.Get(PlayerInfo.Param.Money, false));

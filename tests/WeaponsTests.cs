@@ -95,11 +95,16 @@ public class WeaponsTests
 	public void SmartAttackHomesOnTheLockedVehicle()
 	{
 		Fight((int)W.SmartAttack, 2);
-		Vector3 tank = GameObject.Find("tank").transform.position;
-		Hover(tank + new Vector3(0, 30, 100), tank + Vector3.right * 8);
+		VechicleController jeep = Get<VechicleController>("jeep"), tank = Get<VechicleController>("tank");
+		jeep.speed = tank.speed = 0;
+		jeep.transform.position = tank.transform.position + Vector3.right * 12;
+		// Both are in lock range; the jeep, nearer the crosshair, is locked first.
+		Hover(tank.transform.position + new Vector3(0, 30, 100), tank.transform.position + Vector3.right * 8);
+		Run("wait 2.2", "down button_special", "up button_special", "wait 3");
+		Assert.True(jeep == null && tank != null);
 		Run("wait 2.2", "down button_special", "up button_special", "wait 3");
 		Assert.Null(GameObject.Find("tank"));
-		Assert.Equal(1, PlayerInfo.GetWeaponAmmo(W.SmartAttack));
+		Assert.Equal(0, PlayerInfo.GetWeaponAmmo(W.SmartAttack));
 	}
 
 	[Fact]
@@ -119,7 +124,7 @@ public class WeaponsTests
 	[Fact]
 	public void BombAndAirStrikeDamageFallsOffWithDistance()
 	{
-		WeaponController wc = Fight();
+		WeaponController wc = Fight((int)W.MagnesiumFlame, 1);
 		Hover(new Vector3(0, 50, -300), Vector3.zero);
 		BuildingController near = Get<BuildingController>("house_1"), far = Get<BuildingController>("house_2");
 		near.health = far.health = 1000;
@@ -134,6 +139,15 @@ public class WeaponsTests
 		d = (far.transform.position - point).magnitude;
 		Assert.Equal(1000 - 600 * (100 - d) / 100, far.health, 2);
 		Assert.False(wc.marker.gameObject.activeSelf);
+		// The flame burns what is in its zone, and no more once that has left it.
+		float health = near.health;
+		Hover(near.transform.position + new Vector3(0, 0, -40), near.transform.position);
+		Run("down button_special", "wait 1.5");
+		Assert.True(near.health < health);
+		health = near.health;
+		Hover(near.transform.position + new Vector3(0, 0, -300), near.transform.position);
+		Run("wait 3", "up button_special");
+		Assert.Equal(health, near.health);
 	}
 
 	[Fact]
