@@ -4,11 +4,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 6, 7 and 8, and the banner rotation and no-ads rules.</summary>
+/// <summary>The banner, interstitials, the Tapjoy callbacks, and the banner rotation and no-ads rules.</summary>
 [Collection("engine")]
 public class AdsTests
 {
-	/// <summary>Job 6: the menu's banner goes to the next network 15 s after a failed load and at the 60 s refresh; hidden on request.</summary>
+	/// <summary>The menu's banner goes to the next network 15 s after a failed load and at the 60 s refresh; hidden on request.</summary>
 	[Fact]
 	public void BannerRotatesOnMenu()
 	{
@@ -34,7 +34,7 @@ public class AdsTests
 		}
 	}
 
-	/// <summary>Job 7: closing the shop shows an interstitial, which closes and loads again for the fail popup's return to the hangar.</summary>
+	/// <summary>Closing the shop shows an interstitial, which closes and loads again for the fail popup's return to the hangar.</summary>
 	[Fact]
 	public void ClosingShopShowsInterstitial()
 	{
@@ -55,7 +55,6 @@ public class AdsTests
 		Assert.Equal(2, Engine.Log.Count(l => l == "[Admob] interstitial shown"));
 	}
 
-	/// <summary>Job 8.</summary>
 	[Fact]
 	public void TapjoyUserIdIsEmpty()
 	{
