@@ -369,9 +369,8 @@ public class FightUIController : IFightUI
         WorldManager.instance.droneCamera.ToggleCam();
         if (WorldManager.instance.droneCamera.GetCurrentCam() == DroneCameraController.CamType.Bottom)
         {
-            // Index 5 is taken here to stand for FireBombs. The bomb is picked for the bottom
-            // camera only if the player started with some.
-            if (initAmmoCount[5] > 0)
+            // The bomb is picked for the bottom camera only if the player started with some.
+            if (initAmmoCount[(int)Constants.Weapons.FireBombs] > 0)
             {
                 oldW = choosenWeapon;
                 SetWeapon(Constants.Weapons.FireBombs);

@@ -9,7 +9,7 @@ using Dordevel.Purchasing;
 public static class MoneyList
 {
 	const int NO_ADS = 5;
-	const int MONEY_VIDEO = 6;
+	public const int MONEY_VIDEO = 6;
 	const int FUEL_VIDEO = 17;
 
 	/// <summary>

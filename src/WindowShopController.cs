@@ -128,9 +128,9 @@ public class WindowShopController : IWindow
 
 		for (int i = MoneyList.GetCountStart(); i < MoneyList.GetCountEnd(); i++)
 		{
-			// Index 6 is left out while no rewarded video is loaded, so that cell is only offered
-			// when an ad can play.
-			if (!DordevelLocator.getPlugin().IsRewardedVideoLoaded && i == 6) continue;
+			// The money video cell is left out while no rewarded video is loaded, so it is only
+			// offered when an ad can play.
+			if (!DordevelLocator.getPlugin().IsRewardedVideoLoaded && i == MoneyList.MONEY_VIDEO) continue;
 
 			ShopImg.sprite = MoneyList.GetSprite(i);
 			ShopText.text = MoneyList.GetCountText(i);

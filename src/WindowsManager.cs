@@ -41,8 +41,7 @@ public class WindowsManager : BaseManager
         if (Constants.defaultWindow != Constants.Window.Start)
         {
             ShowWindow(Constants.defaultWindow);
-            // Opens index 1, the Weapon stage.
-            ShowStage(1);
+            ShowStage((int)Constants.Stage.Weapon);
         }
     }
 
