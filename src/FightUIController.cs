@@ -199,8 +199,7 @@ public class FightUIController : IFightUI
         {
             // The progress line is a copy of missionText under the same parent, so it takes that
             // text's style and layout.
-            Text nt = Instantiate(missionText, missionText.transform.parent);
-            MissionTargetsText = nt;
+            MissionTargetsText = Instantiate(missionText, missionText.transform.parent);
             MissionTargetsText.text = msg;
         }
 

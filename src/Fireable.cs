@@ -28,7 +28,7 @@ public class Fireable : MonoBehaviour {
             var dist = Vector3.Distance(tr.position, FirePosition);
             distanceVectors[dist] = tr;
         }
-        var min = Mathf.Min(distanceVectors.Keys.ToArray<float>());
+        var min = Mathf.Min(distanceVectors.Keys.ToArray());
 
         FirePosition = distanceVectors[min].position;
 

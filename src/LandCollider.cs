@@ -7,7 +7,6 @@ public class LandCollider : MonoBehaviour
 		// Any drone contact with the ground counts as a crash.
 		if(WorldManager.IsReady() && collision.gameObject.layer == 8)
 		{
-			ContactPoint contact = collision.contacts[0];
 			WorldManager.instance.DroneCrashed(collision.gameObject.transform.position);
 		}
 	}

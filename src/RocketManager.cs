@@ -17,7 +17,7 @@ public class RocketManager : MonoBehaviour {
 			// Aims at a point one direction-length ahead, e.g. from (0,0,0) with direction
 			// (0,0,10) the target is (0,0,10).
 			Vector3 target = from + direction;
-            rocket.gameObject.layer = layer;
+            rocket.layer = layer;
 			rocket.GetComponent<RocketController>().Launch(from, target, damage);
 		}
 	}
@@ -26,7 +26,7 @@ public class RocketManager : MonoBehaviour {
 		GameObject rocket = rockets.Get();
 
 		if (rocket != null) {
-            rocket.gameObject.layer = layer;
+            rocket.layer = layer;
             rocket.GetComponent<RocketController>().Launch(from, target, direction, damage);
 		}
 	}

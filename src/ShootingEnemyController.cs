@@ -108,7 +108,7 @@ public class ShootingEnemyController : MonoBehaviour {
             }
         } else
         {
-            return target.gameObject;
+            return target;
         }
     }
 

@@ -47,16 +47,16 @@ public class WindowShopController : IWindow
 		// Instantiate, so every clone copies the values set just before it.
 		ShopObject = Resources.Load("UI/ShopCell") as GameObject;
 
-		Scroll = (gameObject.getChildGameObject("shop_popup_scroll")).GetComponent<ScrollRect>();
+		Scroll = gameObject.getChildGameObject("shop_popup_scroll").GetComponent<ScrollRect>();
 		ShopInner = gameObject.getChildGameObject("shop_popup_inner_scroll");
 
-		ShopText = (ShopObject.getChildGameObject("shop_popup_money_cell_text")).GetComponent<Text>();
-		ShopImg = (ShopObject.getChildGameObject("shop_popup_money_cell_icon")).GetComponent<Image>();
-		ShopBestDeal = (ShopObject.getChildGameObject("shop_popup_money_cell_bestdeal")).GetComponent<Image>();
-		ShopPriceText = (ShopObject.getChildGameObject("shop_popup_money_cell_buy_text")).GetComponent<Text>();
-		ShopPrice = (ShopObject.getChildGameObject("shop_popup_money_cell_buy_price")).GetComponent<Text>();
-		ShopFreeText = (ShopObject.getChildGameObject("shop_popup_money_cell_free")).GetComponent<Text>();
-		ShopAdIcon = (ShopObject.getChildGameObject("shop_popup_money_cell_buy_adicon")).GetComponent<Image>();
+		ShopText = ShopObject.getChildGameObject("shop_popup_money_cell_text").GetComponent<Text>();
+		ShopImg = ShopObject.getChildGameObject("shop_popup_money_cell_icon").GetComponent<Image>();
+		ShopBestDeal = ShopObject.getChildGameObject("shop_popup_money_cell_bestdeal").GetComponent<Image>();
+		ShopPriceText = ShopObject.getChildGameObject("shop_popup_money_cell_buy_text").GetComponent<Text>();
+		ShopPrice = ShopObject.getChildGameObject("shop_popup_money_cell_buy_price").GetComponent<Text>();
+		ShopFreeText = ShopObject.getChildGameObject("shop_popup_money_cell_free").GetComponent<Text>();
+		ShopAdIcon = ShopObject.getChildGameObject("shop_popup_money_cell_buy_adicon").GetComponent<Image>();
 
 		BMoney = gameObject.getChildGameObject("shop_popup_button_money");
 		ButtonMoney = BMoney.GetComponent<Image>();
@@ -104,7 +104,7 @@ public class WindowShopController : IWindow
 	/// </summary>
 	public void InvalidateViews()
 	{
-		(ShopInner.transform).DestroyChildren();
+		ShopInner.transform.DestroyChildren();
 
 		// Scrolls back to the first cell so a new tab does not open partway along the list.
 		Scroll.horizontalNormalizedPosition = 0;
@@ -143,7 +143,7 @@ public class WindowShopController : IWindow
 			ShopPriceText.text = MoneyList.GetPriceTextBuy(i);
 			ShopAdIcon.gameObject.SetActive(MoneyList.isVideoShow(i));
 
-			GameObject AddShopObject = Instantiate(ShopObject, ShopObject.transform.position, ShopObject.transform.rotation) as GameObject;
+			GameObject AddShopObject = Instantiate(ShopObject, ShopObject.transform.position, ShopObject.transform.rotation);
 			AddShopObject.transform.SetParent(ShopInner.transform);
 			// SetParent keeps world scale by default, which can distort the cell under a scaled
 			// canvas; resetting to 1 undoes that.

@@ -12,8 +12,8 @@ public class WindowStartController : IWindow
 
 	public override void Init()
 	{
-		gameObject.getChildGameObject("button_start_text").GetComponent<Text>().text = ("button_start").s().ToUpper();
-		gameObject.getChildGameObject("button_more_text").GetComponent<Text>().text = ("button_more").s().ToUpper();
+		gameObject.getChildGameObject("button_start_text").GetComponent<Text>().text = "button_start".s().ToUpper();
+		gameObject.getChildGameObject("button_more_text").GetComponent<Text>().text = "button_more".s().ToUpper();
 	}
 
 	public override void Show()

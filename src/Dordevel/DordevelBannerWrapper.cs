@@ -85,7 +85,7 @@ namespace Dordevel
                 if(_networksQueue[_currentNetwork%_networksQueue.Length] == AdNetwork.Facebook && _isEnabled)
                 {
                     // Places the 50-pixel banner at the bottom edge.
-                    this._facebookBanner.Show((double)(AudienceNetwork.Utility.AdUtility.height() - 50));
+                    this._facebookBanner.Show(AudienceNetwork.Utility.AdUtility.height() - 50);
                     _checkError = null;
                 }
                 else

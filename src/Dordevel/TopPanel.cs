@@ -31,11 +31,11 @@ namespace Dordevel
 			instance.gameObject.SetActive (true);
 			instance.money.GetOrAddComponent<Counter> ().SetFormatter (km);
 			instance.wings.GetOrAddComponent<Counter> ().SetFormatter (kn);
-			instance.money.GetOrAddComponent<Counter> ().ForceSetNumber((int)PlayerInfo.Get(PlayerInfo.Param.Money, false));
-			instance.wings.GetOrAddComponent<Counter> ().ForceSetNumber ((int)PlayerInfo.Get(PlayerInfo.Param.PremiumMoney, false));
+			instance.money.GetOrAddComponent<Counter> ().ForceSetNumber(PlayerInfo.Get(PlayerInfo.Param.Money, false));
+			instance.wings.GetOrAddComponent<Counter> ().ForceSetNumber (PlayerInfo.Get(PlayerInfo.Param.PremiumMoney, false));
 			instance.fuel.text = string.Format("{0}/{1}",
-				(int)PlayerInfo.Get(PlayerInfo.Param.CurrentFuel, false),
-				(int)HangarPrefs.GetValue(PlayerInfo.Param.Fuel));
+				PlayerInfo.Get(PlayerInfo.Param.CurrentFuel, false),
+				HangarPrefs.GetValue(PlayerInfo.Param.Fuel));
 		}
 
 		public static void Hide() {
@@ -50,7 +50,7 @@ namespace Dordevel
 			if (instance == null) {
 				instance = FindObjectOfType<TopPanel> ();
 				if (instance == null) {
-					GameObject obj = (GameObject)Instantiate (Resources.Load ("UI/TopPanel") as GameObject);
+					GameObject obj = Instantiate (Resources.Load ("UI/TopPanel") as GameObject);
 					instance = obj.GetComponent<TopPanel> ();
 				}
 			}

@@ -54,7 +54,6 @@ namespace UnityEngine
 		public GameObject() : this("New Game Object") { }
 
 		public Transform transform => (Transform)comps[0];
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (transform.p == null || transform.p.gameObject.activeInHierarchy);
 		public void SetActive(bool value) { active = value; if (value) Engine.Wake(this); }
