@@ -91,14 +91,14 @@ public class AirStrikeController : MonoBehaviour
             }
         }
 
-        BuildingController[] tom = WorldManager.instance.GetBuildings();
-        for (int i = 0; i < tom.Length; i++)
+        BuildingController[] buildings = WorldManager.instance.GetBuildings();
+        for (int i = 0; i < buildings.Length; i++)
         {
-            if (tom[i] != null)
+            if (buildings[i] != null)
             {
-                float dist = (tom[i].transform.position - toH).magnitude;
+                float dist = (buildings[i].transform.position - toH).magnitude;
                 if (dist <= maxDamageAtRadius)
-                    tom[i].Hit(maxDamage * (maxDamageAtRadius - dist) / maxDamageAtRadius);
+                    buildings[i].Hit(maxDamage * (maxDamageAtRadius - dist) / maxDamageAtRadius);
             }
         }
 

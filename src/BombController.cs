@@ -48,14 +48,14 @@ public class BombController : MonoBehaviour
                     }
                 }
 
-                BuildingController[] tom = WorldManager.instance.GetBuildings();
-                for (int i = 0; i < tom.Length; i++)
+                BuildingController[] buildings = WorldManager.instance.GetBuildings();
+                for (int i = 0; i < buildings.Length; i++)
                 {
-                    if (tom[i] != null)
+                    if (buildings[i] != null)
                     {
-                        float dist = (tom[i].transform.position - transform.position).magnitude;
+                        float dist = (buildings[i].transform.position - transform.position).magnitude;
                         if (dist <= maxDamageAtRadius)
-                            tom[i].Hit(damage * (maxDamageAtRadius - dist) / maxDamageAtRadius);
+                            buildings[i].Hit(damage * (maxDamageAtRadius - dist) / maxDamageAtRadius);
                     }
                 }
 

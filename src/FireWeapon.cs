@@ -11,8 +11,8 @@ public class FireWeapon : MonoBehaviour
     private CollisionReceiver FireTrigger;
     [SerializeField]
     private ParticleSystem FireParticles;
-    private float LastAttach;
-    private float AttachRate = 1;
+    private float LastAttack;
+    private float AttackRate = 1;
 
     public bool startFire = false;
 
@@ -73,17 +73,17 @@ public class FireWeapon : MonoBehaviour
 
         if (startFire && target && target.GetComponent<IDestroyableEnemy>() != null)
         {
-            if (LastAttach < Time.time - AttachRate)
+            if (LastAttack < Time.time - AttackRate)
             {
-                LastAttach = Time.time;
-                AttactFire();
+                LastAttack = Time.time;
+                AttackFire();
             }
         }
         else
         {
-            // Resetting while idle means the first hit lands one full AttachRate after fire
+            // Resetting while idle means the first hit lands one full AttackRate after fire
             // starts.
-            LastAttach = Time.time;
+            LastAttack = Time.time;
         }
 
         int bias = 0;
@@ -99,12 +99,12 @@ public class FireWeapon : MonoBehaviour
         FireParticles.emissionRate = startFire ? 50 : 0;
     }
 
-    void AttactFire()
+    void AttackFire()
     {
-        var op = target.GetComponent<Fireable>();
-        if (op)
+        var fireable = target.GetComponent<Fireable>();
+        if (fireable)
         {
-            op.SetFire(transform.position);
+            fireable.SetFire(transform.position);
             var enemy = target.GetComponent<IDestroyableEnemy>();
             if (enemy != null)
             {

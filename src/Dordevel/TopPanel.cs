@@ -15,8 +15,8 @@ namespace Dordevel
 		/// val / 100 is integer division on a long, so it truncates before rounding: 1299 gives 12,
 		/// shown as 1.2K, and 1999 gives 19, shown as 1.9K. Values under 1000 are shown unchanged.
 		/// </summary>
-		private static Counter.Formatter km = (long val) => val >= 1000 ? (Mathf.Round(val / 100) / 10f).ToString("0.0") + "K" : Mathf.Round(val).ToString();
-		private static Counter.Formatter kn = (long val) => val >= 1000 ? (Mathf.Round(val / 100) / 10f).ToString("0.0") + "K" : Mathf.Round(val).ToString();
+		private static Counter.Formatter moneyFormatter = (long val) => val >= 1000 ? (Mathf.Round(val / 100) / 10f).ToString("0.0") + "K" : Mathf.Round(val).ToString();
+		private static Counter.Formatter premiumFormatter = (long val) => val >= 1000 ? (Mathf.Round(val / 100) / 10f).ToString("0.0") + "K" : Mathf.Round(val).ToString();
 
 		/// <summary>
 		/// A panel placed in the scene starts hidden until Show is called.
@@ -29,8 +29,8 @@ namespace Dordevel
 		public static void Show() {
 			GenerateTopPanel ();
 			instance.gameObject.SetActive (true);
-			instance.money.GetOrAddComponent<Counter> ().SetFormatter (km);
-			instance.wings.GetOrAddComponent<Counter> ().SetFormatter (kn);
+			instance.money.GetOrAddComponent<Counter> ().SetFormatter (moneyFormatter);
+			instance.wings.GetOrAddComponent<Counter> ().SetFormatter (premiumFormatter);
 			instance.money.GetOrAddComponent<Counter> ().ForceSetNumber(PlayerInfo.Get(PlayerInfo.Param.Money, false));
 			instance.wings.GetOrAddComponent<Counter> ().ForceSetNumber (PlayerInfo.Get(PlayerInfo.Param.PremiumMoney, false));
 			instance.fuel.text = string.Format("{0}/{1}",
